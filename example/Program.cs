@@ -7,6 +7,8 @@ using System.Reflection;
 using UnityEngine;
 
 public static class Host {
+	static bool goal;
+	
 	static void call(string method) {
 		foreach (MonoBehaviour script in GameObject.scene.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList()) {
 			script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.Invoke(script, null);
@@ -26,6 +28,8 @@ public static class Host {
 		new GameObject("GameObject").AddComponent<board>();
 		GameObject sphere = new GameObject("Sphere");
 		sphere.AddComponent<Rigidbody>();
+		sphere.AddComponent<ball>();
+		new GameObject("Goal").AddComponent<Collider>();
 		GameMenu menu = new GameObject("Main Camera").AddComponent<GameMenu>();
 		
 		// Each texture a blank placeholder, each style named after its field.
@@ -50,6 +54,9 @@ public static class Host {
 			foreach (GameObject o in GameObject.scene.Where(o => o.rigidbody != null)) {
 				o.transform.position = o.transform.position + o.rigidbody.velocity * 0.02f * Time.timeScale;
 			}
+			if (goal) {
+				GameObject.Find("Sphere").SendMessage("OnTriggerEnter", GameObject.Find("Goal").GetComponent<Collider>());
+			}
 		}
 		call("OnGUI");
 		
@@ -60,6 +67,7 @@ public static class Host {
 		Event.current.isKey = false;
 		GUI.click = null;
 		GUI.slide = null;
+		goal = false;
 		
 		return string.Join("\n", GUI.drawn.Concat(new[] {
 			"timeScale " + Time.timeScale + ", level " + board.level
@@ -68,7 +76,7 @@ public static class Host {
 		}).Concat(Debug.logged.Select(l => "log: " + l))) + "\n";
 	}
 	
-	// click NAME, slide N, key NAME, tilt X Y Z: the frame with that input and one more.
+	// click NAME, slide N, key NAME, tilt X Y Z, goal: the frame with that input and one more.
 	public static string run(string line) {
 		string[] w = line.Split(' ');
 		switch (w[0]) {
@@ -87,8 +95,11 @@ public static class Host {
 			case "tilt":
 				Input.acceleration = new Vector3(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]));
 				break;
+			case "goal":
+				goal = true;
+				break;
 			default:
-				return "commands: click NAME, slide N, key NAME, tilt X Y Z, quit\n";
+				return "commands: click NAME, slide N, key NAME, tilt X Y Z, goal, quit\n";
 		}
 		Debug.logged.Clear();
 		frame();

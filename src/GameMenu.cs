@@ -276,7 +276,7 @@ public partial class GameMenu : MonoBehaviour {
 	
 	public void nextLevelScreen() {
 		gt.texture = null;
-		if (GUI.Button(new Rect(-10, -10, Screen.width + 20, Screen.height + 20), "Level: " + (board.level + 1) + " \nTap or click to star")) {
+		if (GUI.Button(new Rect(-10, -10, Screen.width + 20, Screen.height + 20), "Level: " + (board.level + 1) + " \nTap or click to start")) {
 			guirestart();
 			screen = playScreen;
 		}
@@ -360,6 +360,7 @@ public partial class GameMenu : MonoBehaviour {
 				break;
 			case "allLevelsCompleteEnd":
 				screen = allLevelsCompleteEnd;
+				setCompletedLevels();
 				break;
 		}
 		

@@ -24,4 +24,13 @@ public class board : MonoBehaviour {
 		level = n;
 		restart();
 	}
+	
+	// Saves the level as completed (zero-based, comma-separated) and makes the next one the level
+	// in play, then tells the menu.
+	public void levelComplete() {
+		PlayerPrefs.SetString("completedLevels", PlayerPrefs.GetString("completedLevels") + "," + level);
+		PlayerPrefs.Save();
+		level++;
+		GameObject.Find("Main Camera").SendMessage("setScreen", level < 12 ? "levelCompletedScreen" : "allLevelsCompleteEnd");
+	}
 }
