@@ -5,6 +5,7 @@ using Xunit;
 // Each test starts the game through the example host, with saved preferences of its own.
 public class GameMenuTests {
 	static string start(string prefs = "") {
+		File.Delete(PlayerPrefs.path);
 		PlayerPrefs.path = Path.GetTempFileName();
 		File.WriteAllText(PlayerPrefs.path, prefs);
 		Screen.width = 1280;
