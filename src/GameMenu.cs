@@ -10,6 +10,7 @@ public partial class GameMenu : MonoBehaviour {
 	Action screen;
 	bool gameStarted;
 	bool escPressed;
+	bool backPressed;
 	
 	public static ArrayList history = new ArrayList();
 	public static bool paused=false;
@@ -400,8 +401,8 @@ public partial class GameMenu : MonoBehaviour {
 	/*  **************************  DETECT ESC PRESS AND INPUT BUTTON PRESS   *************  */
 	
 	private void OnGUI() {
-		// Escape is polled from here. escPressed ensures a single press calls goBack() once, even
-		// though OnGUI runs for several events per frame and while the key is held.
+		// Escape is polled from here. escPressed and backPressed ensure a single press calls goBack()
+		// once, even though OnGUI runs for several events per frame and while the key is held.
 		FixedUpdate();
 
 		Event e = Event.current;
@@ -416,7 +417,8 @@ public partial class GameMenu : MonoBehaviour {
 				screen = playScreen;
 			}
 			
-			if (Input.GetKey (KeyCode.Backspace)) {
+			if (Input.GetKey (KeyCode.Backspace) && !backPressed) {
+				backPressed = true;
 				goBack();
 			}
 			
@@ -440,6 +442,9 @@ public partial class GameMenu : MonoBehaviour {
 	    }
 	    if(Input.GetKeyUp(KeyCode.Escape)){
 	    	escPressed = false;
+		}
+	    if(Input.GetKeyUp(KeyCode.Backspace)){
+	    	backPressed = false;
 		}
 	}
 }

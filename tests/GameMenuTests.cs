@@ -160,6 +160,14 @@ public class GameMenuTests {
 		Host.run("click OPTIONS");
 		Assert.Contains("texture splashScreenImage", Host.run("key Escape"));
 		
+		// A held key sends OnGUI an event for each repeat: Backspace still goes back once.
+		Host.run("click PLAY");
+		Input.held.Add(KeyCode.Backspace);
+		Event.current.isKey = true;
+		GameObject.Find("Main Camera").SendMessage("OnGUI");
+		Assert.Contains("texture splashScreenImage", Host.frame());
+		Assert.False(Application.hasQuit);
+		
 		run("click PLAY", "click 2", "click Tap");
 		string levels = Host.run("key Backspace");
 		Assert.Contains("timeScale 0, level 1, texture levelImage", levels);
