@@ -56,7 +56,7 @@ public partial class GameMenu : MonoBehaviour {
 		// can throw, and the exception is ignored.
 		try {
 			levelBoard.texture = null;
-		} catch (Exception e) {
+		} catch (Exception) {
 		}
 		pause();
 		gt = GameObject.Find("guiTexture").guiTexture;
@@ -67,11 +67,11 @@ public partial class GameMenu : MonoBehaviour {
 		// Stretches the splash texture by the aspect ratio so it fills wide or tall screens. For
 		// example, 1280x720 gives r = 1.78 + 0.15 = 1.93 on the vertical axis.
 		if (Screen.width > Screen.height) {
-			r = (float) ((float) Screen.width / (float) Screen.height) +0.15f;
-			gt.transform.localScale = new Vector3(1,1 * r,0);
+			r = (float) Screen.width / Screen.height +0.15f;
+			gt.transform.localScale = new Vector3(1,r,0);
 		} else if (Screen.width < Screen.height) {
-			r = (float) ((float) Screen.height / (float) Screen.width) -0.1f;
-			gt.transform.localScale = new Vector3(1 * r,1,0);
+			r = (float) Screen.height / Screen.width -0.1f;
+			gt.transform.localScale = new Vector3(r,1,0);
 		} else {
 			gt.transform.localScale = new Vector3(1,1,0);
 		}
@@ -93,7 +93,7 @@ public partial class GameMenu : MonoBehaviour {
 			screen = optionsScreen;
 		}
 		
-		if (GUI.Button(new Rect(Screen.width - Screen.width,Screen.height -15,Screen.width,15), "Made by Alex Example - Demo Games - v1.0.0", aboutButtonStyle)) {
+		if (GUI.Button(new Rect(0,Screen.height -15,Screen.width,15), "Made by Alex Example - Demo Games - v1.0.0", aboutButtonStyle)) {
 			Application.OpenURL("http://www.demo-games.example");
 		}
 		
@@ -175,11 +175,10 @@ public partial class GameMenu : MonoBehaviour {
 				GUILayout.Label("Levels:", labelGreenStyle);
 					
 				GUILayout.Space(5);
-				// Twelve levels laid out four per row. Integer division already floors; for
-				// example, y = 6 lands in column 2, row 1.
+				// Twelve levels laid out four per row; for example, y = 6 lands in column 2, row 1.
 				for (int y = 0; y < 12; y++) {
 					int xx = y % 4;
-					int yy = (int) Math.Floor( (double) (y / 4)); 
+					int yy = y / 4;
 					int zoom = 93;
 					
 					GUIStyle currentLevelStyle = grassLevelButtonStyle;
@@ -195,7 +194,7 @@ public partial class GameMenu : MonoBehaviour {
 						}
 					}
 					
-					if (GUI.Button(new Rect((xx * zoom),(yy * 93) + 30,zoom-10,zoom-10), ((y+1).ToString()).ToString(), currentLevelStyle)) {
+					if (GUI.Button(new Rect((xx * zoom),(yy * zoom) + 30,zoom-10,zoom-10), (y+1).ToString(), currentLevelStyle)) {
 						history.Add("playScreen");
 						checkLevel(y);
 						gameStarted = true;
@@ -317,7 +316,7 @@ public partial class GameMenu : MonoBehaviour {
 		
 		int soundE = PlayerPrefs.GetInt("soundEnabled");
 		// Treats "never saved" (0) the same as "on" (2).
-		soundEnabled = (soundE == 2 || soundE == 0) ? true : false;
+		soundEnabled = soundE == 2 || soundE == 0;
 		
 		setCompletedLevels();
 		
