@@ -107,8 +107,8 @@ public partial class GameMenu : MonoBehaviour {
 		GUI.EndGroup();
 	}
 	
-	bool tempSoundEnabled = true;
-	float tempSliderValue = 0;
+	bool savedSoundEnabled = true;
+	float savedSliderValue = 0;
 	
 	float sliderValue = 3.0f;
 	float maxSliderValue = 10.0f;
@@ -137,22 +137,22 @@ public partial class GameMenu : MonoBehaviour {
 
   		// OnGUI runs several times per frame, so preferences are written only when the value
   		// differs from the last one saved.
-  		if (soundEnabled != tempSoundEnabled) {
+  		if (soundEnabled != savedSoundEnabled) {
 			// Sound is stored as 2 for on and 1 for off, so that 0 can mean the key was never
 			// written.
 			PlayerPrefs.SetInt("soundEnabled", soundEnabled ? 2 : 1);
 			PlayerPrefs.Save();
-			tempSoundEnabled = soundEnabled;
+			savedSoundEnabled = soundEnabled;
 		}
 		
-		if (tempSliderValue != sliderValue) {
+		if (savedSliderValue != sliderValue) {
 			// Stored as step + 1 so a missing key, which reads as 0, is told apart from step 0.
 			PlayerPrefs.SetInt("gameSpeed", (int) sliderValue+1);
 			PlayerPrefs.Save();
 			// Maps slider steps 0..9 to a time scale of (step + 5) / 10 * 2. Step 0 gives 1.0, the
 			// default step 3 gives 1.6, and step 9 gives 2.8.
 			timeScale = (sliderValue + 5) / 10 * 2;
-			tempSliderValue = sliderValue;
+			savedSliderValue = sliderValue;
 		}
 	}
 	
@@ -162,7 +162,7 @@ public partial class GameMenu : MonoBehaviour {
 	public void levelScreen() {
 		pause();
 		gt.texture = levelImage;
-		int q = 10;
+		int seasonSpacing = 10;
 		
 		levelBoard = GameObject.Find("levelTexture").guiTexture;
 		levelBoard.texture = levelBoardImage;
@@ -175,28 +175,28 @@ public partial class GameMenu : MonoBehaviour {
 				GUILayout.Label("Levels:", labelGreenStyle);
 					
 				GUILayout.Space(5);
-				// Twelve levels laid out four per row; for example, y = 6 lands in column 2, row 1.
-				for (int y = 0; y < 12; y++) {
-					int xx = y % 4;
-					int yy = y / 4;
-					int zoom = 93;
+				// Twelve levels laid out four per row; for example, i = 6 lands in column 2, row 1.
+				for (int i = 0; i < 12; i++) {
+					int column = i % 4;
+					int row = i / 4;
+					int cellSize = 93;
 					
 					GUIStyle currentLevelStyle = grassLevelButtonStyle;
 					
-					if (y == board.level) {
+					if (i == board.level) {
 						currentLevelStyle = grassLevelInProgressButtonStyle;
 					}
 					
 					// The completed style is checked last, so it wins over the in-progress style.
 					for (int a =0; a < completedLevels.Length; a++) {
-						if (y.ToString() == completedLevels[a]) {
+						if (i.ToString() == completedLevels[a]) {
 							currentLevelStyle = grassLevelCompleteButtonStyle;
 						}
 					}
 					
-					if (GUI.Button(new Rect((xx * zoom),(yy * zoom) + 30,zoom-10,zoom-10), (y+1).ToString(), currentLevelStyle)) {
+					if (GUI.Button(new Rect((column * cellSize),(row * cellSize) + 30,cellSize-10,cellSize-10), (i+1).ToString(), currentLevelStyle)) {
 						history.Add("playScreen");
-						checkLevel(y);
+						checkLevel(i);
 						gameStarted = true;
 						levelBoard.texture = null;
 					}
@@ -215,13 +215,13 @@ public partial class GameMenu : MonoBehaviour {
 					if (GUILayout.Button(string.Empty, grassButtonStyle)) {
 						
 					}
-					GUILayout.Space(q);
+					GUILayout.Space(seasonSpacing);
 					if (GUILayout.Button(string.Empty, snowButtonStyle)) {
 					}
-					GUILayout.Space(q);
+					GUILayout.Space(seasonSpacing);
 					if (GUILayout.Button(string.Empty, seaButtonStyle)) {
 					}
-					GUILayout.Space(q);
+					GUILayout.Space(seasonSpacing);
 					if (GUILayout.Button(string.Empty, cosmoButtonStyle)) {
 					}
 				GUILayout.EndHorizontal();
